@@ -32,7 +32,7 @@ namespace PicasaDownloader
         {
             get
             {
-                return "https://picasaweb.google.com/data/feed/base/user/{0}/albumid/{1}?alt=json&hl=en";
+                return Properties.Settings.Default.PicasaWebUrl + "data/feed/base/user/{0}/albumid/{1}?alt=json&hl=en";
             }
         }
 
@@ -40,7 +40,7 @@ namespace PicasaDownloader
         {
             get
             {
-                return "https://picasaweb.google.com/data/feed/base/user/{0}?alt=json&hl=en";
+                return Properties.Settings.Default.PicasaWebUrl + "data/feed/base/user/{0}?alt=json&hl=en";
             }
         }
         #endregion
@@ -305,7 +305,7 @@ namespace PicasaDownloader
             }
             if (e.KeyCode == Keys.F1)
             {
-                Process.Start(HomePageUrl);
+                OpenInShell(HomePageUrl);
                 return;
             }
 
@@ -325,6 +325,8 @@ namespace PicasaDownloader
                     History.Add(item.ToString());
                 }
             }
+            // 重新赋值，让设置知道集合已改动；Mono 只保存经过赋值的集合
+            History = History;
 
             // 保存设置
             Properties.Settings.Default.Save();
@@ -364,7 +366,7 @@ namespace PicasaDownloader
             if (lstAlbum.SelectedItems.Count > 0 && lstAlbum.SelectedItems[0].Focused)
             {
                 string url = GetListSubItem(lstAlbum.SelectedItems[0].Index, ListSubItem.Url);
-                Process.Start(url);
+                OpenInShell(url);
             }
         }
 
@@ -403,7 +405,7 @@ namespace PicasaDownloader
             var btn = sender as Button;
             if (btn.Text == "登录")
             {
-                Process.Start(OauthAuthUrl);
+                OpenInShell(OauthAuthUrl);
 
                 // Sign-in is manual. The browser shows a code, the user copies it, and it is read
                 // from the clipboard after OK.
@@ -557,6 +559,8 @@ namespace PicasaDownloader
                     sb.Append(chars, 0, charCount);
                 }
                 while (count > 0);
+                // 关闭响应以释放连接，否则连接数用完后，后面的请求会一直等待
+                response.Close();
                 return sb.ToString();
             }
             catch
@@ -603,6 +607,8 @@ namespace PicasaDownloader
                     sb.Append(Encoding.UTF8.GetString(buffer, 0, count));
                 }
                 while (count > 0);
+                // 关闭响应以释放连接，否则连接数用完后，后面的请求会一直等待
+                response.Close();
                 return sb.ToString();
             }
             catch
@@ -626,7 +632,11 @@ namespace PicasaDownloader
                     HttpWebRequest request = (HttpWebRequest)WebRequest.Create(pe.Url);
                     HttpWebResponse response = (HttpWebResponse)request.GetResponse();
 
-                    Stream receiveStream = response.GetResponseStream();
+                    // 照片先读进内存再关闭响应以释放连接；Bitmap 要求它的流一直可读
+                    Stream receiveStream = new MemoryStream();
+                    response.GetResponseStream().CopyTo(receiveStream);
+                    response.Close();
+                    receiveStream.Position = 0;
 
                     return new Bitmap(receiveStream);
                 }
@@ -989,7 +999,7 @@ namespace PicasaDownloader
                 // The folder name is "{album id} - ({cleaned title})". It must match what
                 // ListAlbums and GetAlbum build, or the downloaded-count column will read the
                 // wrong folder.
-                string filename = string.Format(@"{0}{1} - ({2})\{3}", MyDownloadDir, pe.Id, pe.Album, DecodeName(pe.Url.ToString().Split(new char[] { '/' }).Last()));
+                string filename = string.Format(@"{0}{1} - ({2}){3}{4}", MyDownloadDir, pe.Id, pe.Album, Path.DirectorySeparatorChar, DecodeName(pe.Url.ToString().Split(new char[] { '/' }).Last()));
 
                 if (!Directory.Exists(Path.GetDirectoryName(filename))) Directory.CreateDirectory(Path.GetDirectoryName(filename));
                 // Check, if file with same name exists in folder.  이름 중복일 경우, 파일명에 일련번호 붙이기.
@@ -1195,10 +1205,27 @@ div.desc
                 // Format slots: {1} is the user and {3} the CSS. {4} holds the album blocks, and
                 // {0} and {2} are left empty.
                 File.WriteAllText(path1, string.Format(html, string.Empty, WebUtility.HtmlEncode(AlbumUser), string.Empty, style, images));
-                Process.Start(path1);
+                OpenInShell(path1);
                 #endregion
             }));
             #endregion
+        }
+
+        /// <summary>
+        /// 用默认程序打开网址或文件。Mono 下 Process.Start 找不到默认程序时抛出 Win32Exception，
+        /// 这时改用 xdg-open 打开
+        /// </summary>
+        /// <param name="target">网址或文件路径</param>
+        private void OpenInShell(string target)
+        {
+            try
+            {
+                Process.Start(target);
+            }
+            catch (Win32Exception)
+            {
+                Process.Start("xdg-open", target);
+            }
         }
 
         /// <summary>

@@ -94,5 +94,14 @@ namespace PicasaDownloader.Properties {
                 this["History"] = value;
             }
         }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("https://picasaweb.google.com/")]
+        public string PicasaWebUrl {
+            get {
+                return ((string)(this["PicasaWebUrl"]));
+            }
+        }
     }
 }

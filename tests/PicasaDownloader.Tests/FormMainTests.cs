@@ -1,3 +1,6 @@
+using System;
+using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using PicasaDownloader;
@@ -65,6 +68,20 @@ namespace PicasaDownloader.Tests
                 Assert.Equal("+", Private.Call(form, "DecodeName", "%252B"));
                 Assert.Equal("a_b_c", form.CleanupTitle("a/b:c"));
             }
+        }
+
+        [Fact]
+        public void ClosingSavesThisSessionsUserIdsToHistory()
+        {
+            string user = "user" + Guid.NewGuid().ToString("N");
+            var form = new FormMain();
+            Private.Field<TextBox>(form, "txtUserId").AutoCompleteCustomSource.Add(user);
+
+            form.Close();
+
+            Assert.Contains(user, Properties.Settings.Default.History.Cast<string>());
+            string settings = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
+            Assert.Contains(Directory.GetFiles(settings, "user.config", SearchOption.AllDirectories), f => File.ReadAllText(f).Contains("<string>" + user + "</string>"));
         }
 
         private static string[] Ids(ListView list)
