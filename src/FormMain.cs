@@ -75,7 +75,7 @@ namespace PicasaDownloader
             {
                 // Index 1, the secret, is passed but not referenced in this format string. Only
                 // the client id and redirect URI appear in it.
-                return string.Format("https://accounts.google.com/o/oauth2/auth?client_id={0}&redirect_uri={2}&scope=https://picasaweb.google.com/data/&response_type=code&hl=zh-cn", ClientId, ClientSecret, RedirectURI);
+                return string.Format(Properties.Settings.Default.AccountsUrl + "o/oauth2/auth?client_id={0}&redirect_uri={2}&scope=https://picasaweb.google.com/data/&response_type=code&hl=zh-cn", ClientId, ClientSecret, RedirectURI);
             }
         }
 
@@ -86,7 +86,7 @@ namespace PicasaDownloader
                 // The doubled braces survive this Format as "{0}", so the auth code can be filled
                 // in by a second Format in GetOauthToken. RefreshUrl uses the same scheme for the
                 // refresh token.
-                return string.Format("https://accounts.google.com/o/oauth2/token?client_id={0}&client_secret={1}&redirect_uri={2}&code={{0}}&grant_type=authorization_code", ClientId, ClientSecret, RedirectURI);
+                return string.Format(Properties.Settings.Default.AccountsUrl + "o/oauth2/token?client_id={0}&client_secret={1}&redirect_uri={2}&code={{0}}&grant_type=authorization_code", ClientId, ClientSecret, RedirectURI);
             }
         }
 
@@ -94,7 +94,7 @@ namespace PicasaDownloader
         {
             get
             {
-                return string.Format("https://accounts.google.com/o/oauth2/token?client_id={0}&client_secret={1}&refresh_token={{0}}&grant_type=refresh_token", ClientId, ClientSecret, RedirectURI);
+                return string.Format(Properties.Settings.Default.AccountsUrl + "o/oauth2/token?client_id={0}&client_secret={1}&refresh_token={{0}}&grant_type=refresh_token", ClientId, ClientSecret, RedirectURI);
             }
         }
 

@@ -103,5 +103,14 @@ namespace PicasaDownloader.Properties {
                 return ((string)(this["PicasaWebUrl"]));
             }
         }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("https://accounts.google.com/")]
+        public string AccountsUrl {
+            get {
+                return ((string)(this["AccountsUrl"]));
+            }
+        }
     }
 }

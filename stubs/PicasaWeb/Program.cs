@@ -1,5 +1,7 @@
 // Stand-in for Picasa Web Albums, which is gone: its albums feed, album feed, photo host and album
-// web pages, served on 127.0.0.1 for PicasaDownloader to run against. Everything is computed from
+// web pages, served on 127.0.0.1 for PicasaDownloader to run against. It also stands in for the
+// OAuth endpoints of Google's accounts service: a sign-in page that shows a one-time code, and a
+// token endpoint that exchanges issued codes and refresh tokens. Everything is computed from
 // the data folder beside this program: data/{user}/{album title}/{photos}.
 // Usage: mono PicasaWeb.exe PORT
 using System;
@@ -18,6 +20,12 @@ namespace PicasaWeb
     public static class Program
     {
         private static readonly string DataDir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data");
+
+        /// <summary>
+        /// The codes and refresh tokens issued so far; a code is good for one exchange.
+        /// </summary>
+        private static readonly HashSet<string> Codes = new HashSet<string>();
+        private static readonly HashSet<string> RefreshTokens = new HashSet<string>();
 
         public static void Main(string[] args)
         {
@@ -74,6 +82,15 @@ namespace PicasaWeb
             if (path.Length == 5 && path[0] == "photos")
             {
                 return Photo(response, path[1], path[2], path[3], path[4]);
+            }
+            if (route == "o/oauth2/auth")
+            {
+                string code = NewToken(Codes);
+                return Html(response, "<html><head><title>Success code=" + code + "</title></head><body><p>请复制这个code：</p><p>" + code + "</p></body></html>");
+            }
+            if (route == "o/oauth2/token" && request.HttpMethod == "POST")
+            {
+                return Token(request, response);
             }
             if (path.Length == 3 && path[0] == "web")
             {
@@ -157,6 +174,55 @@ namespace PicasaWeb
             {
                 scaled.Save(stream, ImageFormat.Jpeg);
                 return stream.ToArray();
+            }
+        }
+
+        /// <summary>
+        /// grant_type=authorization_code with an issued code gives new tokens; grant_type=refresh_token
+        /// with an issued refresh token gives a new access token. Anything else gets 400.
+        /// </summary>
+        private static byte[] Token(HttpListenerRequest request, HttpListenerResponse response)
+        {
+            var form = new Dictionary<string, string>();
+            using (var reader = new StreamReader(request.InputStream))
+            {
+                foreach (string pair in reader.ReadToEnd().Split('&'))
+                {
+                    string[] kv = pair.Split(new[] { '=' }, 2);
+                    form[WebUtility.UrlDecode(kv[0])] = kv.Length > 1 ? WebUtility.UrlDecode(kv[1]).Trim() : string.Empty;
+                }
+            }
+            string grant, value;
+            form.TryGetValue("grant_type", out grant);
+            var json = new JObject(new JProperty("token_type", "Bearer"), new JProperty("expires_in", 3600));
+            if (grant == "authorization_code" && form.TryGetValue("code", out value) && Take(Codes, value, true))
+            {
+                json.Add("refresh_token", NewToken(RefreshTokens));
+            }
+            else if (!(grant == "refresh_token" && form.TryGetValue("refresh_token", out value) && Take(RefreshTokens, value, false)))
+            {
+                response.StatusCode = 400;
+                return Json(response, new JObject(new JProperty("error", "invalid_grant")));
+            }
+            json.Add("access_token", "ya29." + Guid.NewGuid().ToString("N"));
+            return Json(response, json);
+        }
+
+        private static string NewToken(HashSet<string> issued)
+        {
+            string token = Guid.NewGuid().ToString("N");
+            lock (issued)
+            {
+                issued.Add(token);
+            }
+            return token;
+        }
+
+        private static bool Take(HashSet<string> issued, string token, bool once)
+        {
+            lock (issued)
+            {
+                return once ? issued.Remove(token) : issued.Contains(token);
             }
         }
 

@@ -22,6 +22,11 @@ namespace PicasaDownloader.Tests
             return (T)o.GetType().GetField(name, Flags).GetValue(o);
         }
 
+        public static object Property(object o, string name)
+        {
+            return o.GetType().GetProperty(name, Flags).GetValue(o);
+        }
+
         public static object Call(object o, string name, params object[] args)
         {
             return o.GetType().GetMethod(name, Flags).Invoke(o, args);

@@ -9,7 +9,7 @@ namespace PicasaDownloader.Tests
 {
     /// <summary>
     /// Starts the PicasaWeb stand-in of stubs/ on a free local port, points the program's
-    /// settings at it, and sends downloads to a fresh pictures folder.
+    /// albums and accounts settings at it, and sends downloads to a fresh pictures folder.
     /// </summary>
     public class StubServer
     {
@@ -34,6 +34,7 @@ namespace PicasaDownloader.Tests
                 }
             }
             Properties.Settings.Default["PicasaWebUrl"] = BaseUrl;
+            Properties.Settings.Default["AccountsUrl"] = BaseUrl;
 
             Pictures = Path.Combine(Path.GetTempPath(), "PicasaDownloaderTests-" + Guid.NewGuid().ToString("N"));
             Environment.SetEnvironmentVariable("XDG_PICTURES_DIR", Pictures);
