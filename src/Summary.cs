@@ -59,7 +59,6 @@ namespace PicasaDownloader
             {
                 messages.Clear();
             }
-            lstSummary.Items.Clear();
         }
 
         /// <summary>
