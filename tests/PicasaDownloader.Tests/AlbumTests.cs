@@ -121,7 +121,7 @@ namespace PicasaDownloader.Tests
             }
         }
 
-        private static ListView List(FormMain form, string user)
+        internal static ListView List(FormMain form, string user)
         {
             Private.Field<TextBox>(form, "txtUserId").Text = user;
             form.ListAlbums();

@@ -48,9 +48,7 @@ namespace PicasaDownloader.Tests
         {
             using (var form = new FormMain())
             {
-                Private.Field<TextBox>(form, "txtUserId").Text = "alice";
-                form.ListAlbums();
-                var item = Private.Field<ListView>(form, "lstAlbum").Items[1];
+                var item = AlbumTests.List(form, "alice").Items[1];
                 item.Selected = item.Focused = true;
 
                 Private.Call(form, "mnuAlbumOpen_Click", form, EventArgs.Empty);
