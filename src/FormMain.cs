@@ -591,9 +591,10 @@ namespace PicasaDownloader
                 //指定POST数据的长度    
                 request.ContentLength = bs.Length;
                 //获得写入数据到当前流的对象    
-                Stream reqstream = request.GetRequestStream();
-                reqstream.Write(bs, 0, bs.Length);
-                reqstream.Close();
+                using (Stream reqstream = request.GetRequestStream())
+                {
+                    reqstream.Write(bs, 0, bs.Length);
+                }
 
                 var response = (HttpWebResponse)request.GetResponse();
                 Stream receiveStream = response.GetResponseStream();
@@ -630,12 +631,12 @@ namespace PicasaDownloader
                 try
                 {
                     HttpWebRequest request = (HttpWebRequest)WebRequest.Create(pe.Url);
-                    HttpWebResponse response = (HttpWebResponse)request.GetResponse();
-
-                    // 照片先读进内存再关闭响应以释放连接；Bitmap 要求它的流一直可读
+                    // 照片先读进内存再关闭响应以释放连接（读取出错时也关闭）；Bitmap 要求它的流一直可读
                     Stream receiveStream = new MemoryStream();
-                    response.GetResponseStream().CopyTo(receiveStream);
-                    response.Close();
+                    using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
+                    {
+                        response.GetResponseStream().CopyTo(receiveStream);
+                    }
                     receiveStream.Position = 0;
 
                     return new Bitmap(receiveStream);
