@@ -482,7 +482,7 @@ namespace PicasaDownloader
             {
                 for (int i = 0; i < lstAlbum.Columns.Count; i++)
                 {
-                    if (i == 3)
+                    if (i == (int)ListSubItem.Url)
                     {
                         lstAlbum.Columns[i].Width = 0;
                     }
@@ -495,11 +495,11 @@ namespace PicasaDownloader
             }
             for (int i = 0; i < lstAlbum.Columns.Count; i++)
             {
-                if (i == 3)
+                if (i == (int)ListSubItem.Url)
                 {
                     lstAlbum.Columns[i].Width = 0;
                 }
-                else if (i < 3)
+                else if (i < (int)ListSubItem.Url)
                 {
                     lstAlbum.Columns[i].Width = -1;
                 }
