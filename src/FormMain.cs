@@ -514,8 +514,8 @@ namespace PicasaDownloader
         {
             // These are the characters Windows forbids in file and folder names. Each one becomes
             // '_', so "a/b:c" becomes "a_b_c".
-            char[] ca = { '\\', '/', ':', '*', '?', '"', '<', '>', '|' };
-            foreach (char c in ca)
+            char[] invalidChars = { '\\', '/', ':', '*', '?', '"', '<', '>', '|' };
+            foreach (char c in invalidChars)
                 title = title.Replace(c, '_');
 
             return title;
@@ -1124,9 +1124,9 @@ div.desc
                     string albumid = item.Text;
                     var myUri = new Uri(string.Format(AlbumDataUrl, AlbumUser, albumid) + OauthAccessToken);
                     var json = GetWebPage(myUri);
-                    // jj counts the thumbnails added for the current album, so the img200 style is
-                    // appended once for each album that has thumbnails.
-                    int jj = 0;
+                    // thumbCount counts the thumbnails added for the current album, so the img200
+                    // style is appended once for each album that has thumbnails.
+                    int thumbCount = 0;
                     if (!string.IsNullOrEmpty(json))
                     {
                         //文件夹字段
@@ -1158,9 +1158,9 @@ div.desc
                             pe.Filename = DecodeName(url.Split(new char[] { '/' }).Last());
                             #endregion
                             #region 图片缩略图URLs
-                            JArray barray = (JArray)jPicture["media$group"]["media$thumbnail"];
-                            int tn = Math.Min(2, barray.Count);
-                            if (tn > 0)
+                            JArray thumbnails = (JArray)jPicture["media$group"]["media$thumbnail"];
+                            int thumbnailNum = Math.Min(2, thumbnails.Count);
+                            if (thumbnailNum > 0)
                             {
                                 // The thumbnail is the same photo URL with "h200/" inserted before
                                 // the file name, in place of the full-size modifier.
@@ -1168,7 +1168,7 @@ div.desc
 
                                 int height = 200;
 
-                                if (jj == 0)
+                                if (thumbCount == 0)
                                 {
                                     style += "div.img" + height +
                                             " { \r\n" +
@@ -1182,7 +1182,7 @@ div.desc
                                 // Doubled braces are escaped for string.Format. Every value placed
                                 // into the HTML is HTML-encoded.
                                 images += string.Format("<div class=\"img\"><div class=\"img200\"><a onclick=\"return function(){{window.open(this.href,'_blank');return false;}}\" href=\"{0}\" title=\"{2}\"><img src=\"{1}\" alt=\"{2}\" /></a></div></div>\r\n", WebUtility.HtmlEncode(pe.Url.AbsoluteUri), WebUtility.HtmlEncode(thumbnail.AbsoluteUri), WebUtility.HtmlEncode(pe.Filename));
-                                jj++;
+                                thumbCount++;
                             }
                             #endregion
                         }
