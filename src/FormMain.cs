@@ -871,7 +871,7 @@ namespace PicasaDownloader
             // Clearing the list means the next run starts with exactly DownloadThreadNum new
             // workers.
             listDownloader.Clear();
-             txtUserId.Enabled = btnDownload.Enabled = btnList.Enabled = btnLogin.Enabled = cboBWNum.Enabled = true;
+            txtUserId.Enabled = btnDownload.Enabled = btnList.Enabled = btnLogin.Enabled = cboBWNum.Enabled = true;
 
             if (summary.HasMessages)
             {
@@ -931,7 +931,6 @@ namespace PicasaDownloader
                     // inserted right after the last '/', so ".../abc.jpg" becomes
                     // ".../s0-d/abc.jpg".
                     string url = (string)jPicture["content"]["src"];
-                    url = url.Replace("%20", " ");
                     url = url.Replace("%20", " ");
                     url = url.Replace("%22", "\"");
                     url = url.Replace("%27", "'");
@@ -1151,7 +1150,6 @@ div.desc
 
                             string url = (string)jPicture["content"]["src"];
                             url = url.Replace("%20", " ");
-                            url = url.Replace("%20", " ");
                             url = url.Replace("%22", "\"");
                             url = url.Replace("%27", "'");
                             pe.Url = new Uri(url.Insert(url.LastIndexOf("/") + 1, FullSizeDownloadModifier));
@@ -1252,7 +1250,7 @@ div.desc
                 return;
             }
 
-            lstAlbum.Items[index].SubItems[(int)field].Text = value; ;
+            lstAlbum.Items[index].SubItems[(int)field].Text = value;
         }
         #endregion
         #endregion
