@@ -670,8 +670,8 @@ namespace PicasaDownloader
                 var json = GetWebPage(myUri);
                 if (!string.IsNullOrEmpty(json))
                 {
-                    var jsonString = JObject.Parse(json);
-                    JObject feed = (JObject)jsonString["feed"];
+                    var jsonObject = JObject.Parse(json);
+                    JObject feed = (JObject)jsonObject["feed"];
                     JArray entry = (JArray)feed["entry"];
 
                     if (entry != null)
@@ -896,8 +896,8 @@ namespace PicasaDownloader
 
             if (!string.IsNullOrEmpty(json))
             {
-                var jsonString = JObject.Parse(json);
-                JObject feed = (JObject)jsonString["feed"];
+                var jsonObject = JObject.Parse(json);
+                JObject feed = (JObject)jsonObject["feed"];
                 JArray entry = (JArray)feed["entry"];
                 if (entry == null)
                 {
@@ -1129,8 +1129,8 @@ div.desc
                     if (!string.IsNullOrEmpty(json))
                     {
                         //文件夹字段
-                        var jsonString = JObject.Parse(json);
-                        JObject feed = (JObject)jsonString["feed"];
+                        var jsonObject = JObject.Parse(json);
+                        JObject feed = (JObject)jsonObject["feed"];
                         JArray entry = (JArray)feed["entry"];
                         PicasaEntry pe;
                         pe.Album = CleanupTitle((string)feed["title"]["$t"]);
